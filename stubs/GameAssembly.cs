@@ -140,6 +140,7 @@ internal static unsafe class GameAssembly
 
     public static string ClassNameOf(IntPtr obj) => ClassOf(*(IntPtr*)obj).Name;
 
+    // The classes here have no static constructors to run.
     public static void il2cpp_runtime_class_init(IntPtr klass)
     {
     }
