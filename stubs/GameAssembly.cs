@@ -39,12 +39,12 @@ internal static unsafe class GameAssembly
         SoundData = Define("CriwareExtensions.dll", "CriwareExtensions.SoundData", 16);
         CancellationToken = Define("mscorlib.dll", "System.Threading.CancellationToken", 8);
         UniTask = Define("UniTask.dll", "Cysharp.Threading.Tasks.UniTask", 16);
-        Nest(UniTask, "Awaiter", 16);
-        Define("UniTask.dll", "Cysharp.Threading.Tasks.CompilerServices.AsyncUniTaskMethodBuilder", 16);
+        var awaiter = Nest(UniTask, "Awaiter", 16);
+        var builder = Define("UniTask.dll", "Cysharp.Threading.Tasks.CompilerServices.AsyncUniTaskMethodBuilder", 16);
         Controller = Define("ST.Visuals.Components.dll", "ST.Visuals.Components.CreditRollController", 0,
-            ("_videoPlayer", 8), ("_backGroundMusicManager", 8), ("_bgm", SoundData.Size), ("_fadeTime", 4), ("_curTime", 4));
+            ("_videoPlayer", IntPtr.Size), ("_backGroundMusicManager", IntPtr.Size), ("_bgm", SoundData.Size), ("_fadeTime", sizeof(float)), ("_curTime", sizeof(float)));
         StateMachine = Nest(Controller, "<PlayEnding>d__6", 0,
-            ("<>1__state", 4), ("<>t__builder", 16), ("<>4__this", 8), ("cancellationToken", CancellationToken.Size), ("<>u__1", 16));
+            ("<>1__state", sizeof(int)), ("<>t__builder", builder.Size), ("<>4__this", IntPtr.Size), ("cancellationToken", CancellationToken.Size), ("<>u__1", awaiter.Size));
         Method(Controller, 100663297, Constructor);
         Method(Controller, 100663298, PlayEnding);
         Method(StateMachine, 100663299, MoveNext);
