@@ -15,8 +15,8 @@ public unsafe class CreditRollControllerTests
 
     private static long* Data(Il2CppObjectBase box) => (long*)IL2CPP.il2cpp_object_unbox(box.Pointer);
 
-    private static CreditRollController Created(SoundData bgm = null) =>
-        new(new VideoPlayer(New<VideoPlayer>()), new BackGroundMusicManager(New<BackGroundMusicManager>()), bgm ?? new SoundData(New<SoundData>()));
+    private static CreditRollController Created() =>
+        new(new VideoPlayer(New<VideoPlayer>()), new BackGroundMusicManager(New<BackGroundMusicManager>()), new SoundData(New<SoundData>()));
 
     private static CreditRollController._PlayEnding_d__6 StateMachineOf(UniTask task) => new(*(IntPtr*)IL2CPP.il2cpp_object_unbox(task.Pointer));
 
